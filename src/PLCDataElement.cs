@@ -833,16 +833,18 @@ namespace GalviTra
 
             for (i = 0; i < k; i = i + 1)
             {
-                // An offset must point inside the tail and offset plus length must not pass its
-                // end. Either failure aborts the whole read with false.
-                if (pos[i] >= val.Length)
-                {
-                    return false;
-                }
+                // A zero-length item is "" whatever its offset, since it shares the next item's
+                // offset and may sit at the tail's end. Any other item's offset must point inside
+                // the tail and offset plus length must not pass its end; either failure aborts the
+                // whole read with false.
                 if (strLength[i] == 0)
                 {
                     ret[i] = "";
                     continue;
+                }
+                if (pos[i] >= val.Length)
+                {
+                    return false;
                 }
                 if ((pos[i] + strLength[i]) > val.Length)
                 {

@@ -43,10 +43,10 @@ namespace GalviTra.Tests
             Assert.Equal("a,b", new String(chars));
             Assert.Equal(PLCDataType.CHARARRAY, elem.DataType);
 
-            elem.SetValue("texts", "U6", new String[] { "ab", "", null, "cde" }, false);
+            elem.SetValue("texts", "U6", new String[] { "ab", "", null, "cde", "" }, false);
             String[] texts = null;
             Assert.True(elem.GetValue(ref texts));
-            Assert.Equal(new String[] { "ab", "", "", "cde" }, texts);
+            Assert.Equal(new String[] { "ab", "", "", "cde", "" }, texts);
             Assert.Equal(PLCDataType.STRINGARRAY, elem.DataType);
 
             elem.SetValue("raw", "U7", "0x2A", PLCDataType.DWORD, false);

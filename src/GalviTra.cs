@@ -988,10 +988,9 @@ namespace GalviTra
         string prvErrorInfo = "";
 
         /// <summary>
-        /// This property carries no DataMember attribute, and the class is a DataContract, so the
-        /// data contract serializer leaves it out of the wire message; it is only seen by code in
-        /// the same process.
+        /// Error text sent back to the client with the response.
         /// </summary>
+        [DataMember]
         public string ErrorInfo
         {
             set

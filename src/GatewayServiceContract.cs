@@ -136,7 +136,7 @@ namespace GalviTra
     }
     
     [KnownType(typeof(ASComponentAssenblyEntry))]
-    [DataContract()]
+    [CollectionDataContract()]
     public class ASComponentAssemblyCollection : List<ASComponentAssenblyEntry>
     {
     }
@@ -176,7 +176,7 @@ namespace GalviTra
             set
             {
                 prvSessionID = value;
-                if (prvSessionID == "")
+                if (prvSessionID == null)
                     prvSessionID = "";
             }
         }
@@ -754,6 +754,7 @@ namespace GalviTra
     {
         private string _errorDescription = "";
         
+        [DataMember()]
         public string ErrorDescription {
             get { return _errorDescription; }
             set { _errorDescription = value; }

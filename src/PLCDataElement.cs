@@ -1,6 +1,7 @@
 using System.Runtime.Serialization;
 using System;
 using System.ServiceModel;
+using System.Globalization;
 
 namespace GalviTra
 {
@@ -201,6 +202,7 @@ namespace GalviTra
             
             for (i = 0; i < strArray.Length; i = i + 1)
             {
+                strArray[i] = strArray[i].Trim();
                 if ((strArray[i] == "TRUE") || (strArray[i] == "T") || (strArray[i] == "Y") || (strArray[i] == "YES"))
                 {
                     ret[i] = true;
@@ -372,8 +374,7 @@ namespace GalviTra
         }
 
         /// <summary>
-        /// Pieces are split on ',' before culture parsing. With a comma decimal separator, "1,5"
-        /// reads as {1, 5}.
+        /// Pieces are split on ',' and read in the invariant culture, as SetValue writes them.
         /// </summary>
         public Boolean GetValue(ref Double[] ret)
         {
@@ -401,7 +402,7 @@ namespace GalviTra
             {
                 try
                 {
-                    val = Convert.ToDouble(strArray[i].Trim());
+                    val = Convert.ToDouble(strArray[i].Trim(), CultureInfo.InvariantCulture);
                 }
                 catch
                 {
@@ -533,7 +534,7 @@ namespace GalviTra
             {
                 try
                 {
-                    val = Convert.ToSingle(strArray[i].Trim());
+                    val = Convert.ToSingle(strArray[i].Trim(), CultureInfo.InvariantCulture);
                 }
                 catch
                 {
@@ -1050,7 +1051,7 @@ namespace GalviTra
                 {
                     strbuff += ",";
                 }
-                strbuff += value[i].ToString();
+                strbuff += value[i].ToString(CultureInfo.InvariantCulture);
             }
             Value = strbuff;
             return;
@@ -1087,7 +1088,7 @@ namespace GalviTra
                 {
                     strbuff += ",";
                 }
-                strbuff += value[i].ToString();
+                strbuff += value[i].ToString(CultureInfo.InvariantCulture);
             }
             Value = strbuff;
             return;

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 using GalviTra;
 using Gateway;
@@ -95,6 +96,7 @@ namespace GalviTra.Tests
             Assert.True(read[read.FindIndex(e => e.UniqueName == "DATA.SPEED")].IsChanged);
             Assert.False(prvGateway.GetPendingStatus(session).IsPlcDataChanged);
 
+            Assert.Equal("Unknown session unknown", prvGateway.UpdatePLCData("unknown", data).ErrorInfo);
             Assert.Contains(prvGateway.GetConnectionData(session).Connections, c => c.Name == "PLC CLIENT" && c.Active);
             prvGateway.Disconnect(session);
         }
@@ -109,7 +111,9 @@ namespace GalviTra.Tests
             Assert.Equal(ErrorCodeType.Success, prvGateway.SendEventMessage(sender, new EventBusEvent(msg, "Receiver")).Error);
             Assert.Equal(ErrorCodeType.Success, prvGateway.SendEventMessage(sender, new EventBusEvent(new CellAlarmMessage(), "Receiver")).Error);
             Assert.Equal(ErrorCodeType.Success, prvGateway.SendEventMessageXML(sender, msg.GetEventXml(), "Receiver").Error);
-            Assert.Equal(ErrorCodeType.InvalidDestination, prvGateway.SendEventMessageXML(sender, "<x/>", "Nobody").Error);
+            SendEventMessageResponse refused = prvGateway.SendEventMessageXML(sender, "<x/>", "Nobody");
+            Assert.Equal(ErrorCodeType.InvalidDestination, refused.Error);
+            Assert.Equal("No client named Nobody", refused.ErrorDescription);
             Assert.Equal(3, prvGateway.GetPendingStatus(receiver).MessagesWaiting);
 
             EventBusEventCollection events = prvGateway.GetPendingEventMessages(receiver, 1).PendingEvents;
@@ -160,6 +164,14 @@ namespace GalviTra.Tests
             }
             Assert.Equal(expected, received.ToArray());
             Assert.Equal(ErrorCodeType.InvalidComponentName, prvGateway.GetFirstBlockOfComponentAssembly("NOPE").Error);
+
+            ASComponentAssemblyCollection collection = new ASComponentAssemblyCollection();
+            collection.Add(entry);
+            MemoryStream stream = new MemoryStream();
+            new DataContractSerializer(typeof(ASComponentAssemblyCollection)).WriteObject(stream, collection);
+            stream.Position = 0;
+            ASComponentAssemblyCollection copy = (ASComponentAssemblyCollection)new DataContractSerializer(typeof(ASComponentAssemblyCollection)).ReadObject(stream);
+            Assert.Equal(entry.Checksum, Assert.Single(copy).Checksum);
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using GalviTra;
 using Xunit;
 
@@ -48,6 +50,20 @@ namespace GalviTra.Tests
             Assert.True(elem.GetValue(ref texts));
             Assert.Equal(new String[] { "ab", "", "", "cde", "" }, texts);
             Assert.Equal(PLCDataType.STRINGARRAY, elem.DataType);
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                elem.SetValue("ratios", "U8", new Double[] { 1.5, -2.25 }, false);
+                Double[] ratios = null;
+                Assert.True(elem.GetValue(ref ratios));
+                Assert.Equal(new Double[] { 1.5, -2.25 }, ratios);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
 
             elem.SetValue("raw", "U7", "0x2A", PLCDataType.DWORD, false);
             UInt32 dw = 0;

@@ -118,6 +118,7 @@ namespace Gateway
             if (FindSession(sessionid) == null)
             {
                 response.Error = ErrorCodeType.InvalidSessionID;
+                response.ErrorInfo = "Unknown session " + sessionid;
                 return response;
             }
             foreach (PLCDataElement elem in data)
@@ -176,6 +177,7 @@ namespace Gateway
             if (destination == null)
             {
                 response.Error = ErrorCodeType.InvalidDestination;
+                response.ErrorDescription = "No client named " + msg.ComponentID;
                 return response;
             }
             destination.Events.Enqueue(msg);
@@ -195,6 +197,7 @@ namespace Gateway
             if (client == null)
             {
                 response.Error = ErrorCodeType.InvalidDestination;
+                response.ErrorDescription = "No client named " + destination;
                 return response;
             }
             client.XmlEvents.Enqueue(new EventBusEventXML(msg, session.Name));

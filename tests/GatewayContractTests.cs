@@ -167,10 +167,11 @@ namespace GalviTra.Tests
 
             ASComponentAssemblyCollection collection = new ASComponentAssemblyCollection();
             collection.Add(entry);
+            DataContractSerializer serializer = new DataContractSerializer(typeof(ASComponentAssemblyCollection));
             MemoryStream stream = new MemoryStream();
-            new DataContractSerializer(typeof(ASComponentAssemblyCollection)).WriteObject(stream, collection);
+            serializer.WriteObject(stream, collection);
             stream.Position = 0;
-            ASComponentAssemblyCollection copy = (ASComponentAssemblyCollection)new DataContractSerializer(typeof(ASComponentAssemblyCollection)).ReadObject(stream);
+            ASComponentAssemblyCollection copy = (ASComponentAssemblyCollection)serializer.ReadObject(stream);
             Assert.Equal(entry.Checksum, Assert.Single(copy).Checksum);
         }
 

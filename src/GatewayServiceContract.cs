@@ -477,11 +477,11 @@ namespace GalviTra
         {
             System.Xml.Serialization.XmlSerializer serializer = null;
             System.IO.StringWriter writer = null;
-            Type WhatToSerlaize = null;
+            Type WhatToSerialize = null;
 
 
-            WhatToSerlaize = DALNEZOEventBusFoundation.GenericEventMessageType.GetTypeForMessage(msg.EventType);
-            if (WhatToSerlaize == null)
+            WhatToSerialize = DALNEZOEventBusFoundation.GenericEventMessageType.GetTypeForMessage(msg.EventType);
+            if (WhatToSerialize == null)
             {
                 return "";
             }
@@ -495,7 +495,7 @@ namespace GalviTra
             }
             // The empty default namespace is passed here; DeserializeMessage builds its serializer
             // without one, so both sides must keep agreeing on the root element's namespace.
-            serializer = new System.Xml.Serialization.XmlSerializer(WhatToSerlaize, "");
+            serializer = new System.Xml.Serialization.XmlSerializer(WhatToSerialize, "");
             try
             {
                 serializer.Serialize(writer, msg);
@@ -514,7 +514,7 @@ namespace GalviTra
         /// </summary>
         public static DALNEZOEventBusFoundation.GenericEventMessageObject DeserializeMessage(String msg, int msgid)
         {
-            System.Type WhatToSerlaize = null;
+            System.Type WhatToSerialize = null;
             System.Xml.Serialization.XmlSerializer deserializer = null;
             System.IO.StringReader ms = null;
             DALNEZOEventBusFoundation.GenericEventMessageObject gmsg = null;
@@ -527,8 +527,8 @@ namespace GalviTra
             {
                 return null;
             }
-            WhatToSerlaize = DALNEZOEventBusFoundation.GenericEventMessageType.GetTypeForMessage(msgid);
-            if ((WhatToSerlaize == null))
+            WhatToSerialize = DALNEZOEventBusFoundation.GenericEventMessageType.GetTypeForMessage(msgid);
+            if ((WhatToSerialize == null))
             {
                 return null;
             }
@@ -542,7 +542,7 @@ namespace GalviTra
             }
             try
             {
-                deserializer = new System.Xml.Serialization.XmlSerializer(WhatToSerlaize);
+                deserializer = new System.Xml.Serialization.XmlSerializer(WhatToSerialize);
                 System.Xml.XmlReaderSettings settings = new System.Xml.XmlReaderSettings();
                 // DTDs are refused and no resolver is set, so the text cannot pull in external
                 // entities or expand entity declarations while being read.

@@ -786,7 +786,6 @@ namespace GalviTra
         public Boolean GetValue(ref String[] ret)
         {
             Int32 i = 0;
-            Int32 j = 0;
             Int32 k = 0;
             Int32[] strLength = null;
             Int32[] pos = null;
@@ -815,9 +814,6 @@ namespace GalviTra
             strLength = new Int32[k];
             pos = new Int32[k];
 
-            // j is still zero here, so the Substring keeps val whole.
-            val = val.Substring(j);
-            j = 0;
             for (i = 0; i < k; i = i + 1)
             {
                 // All pairs are read before any text is cut out, because the tail only starts
